@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 
@@ -5,7 +6,7 @@ namespace VeldaRix {
     public static class Constants {
         public static readonly    string    AppName                     = "Windows on Raspberry";
         public static readonly    string    ShortAppName                = "VeldaRix";
-        public static readonly    string    SiteAddress                 = "https://www.project-site.example/";
+        public static readonly    string    SiteAddress                 = Environment.GetEnvironmentVariable("VELDARIX_SITE_ADDRESS") ?? "https://www.project-site.example/";
         public static readonly    string    SiteContributeAddress       = SiteAddress + "contribute";
         public static readonly    string    UpdateFileAddress           = SiteAddress + "dldserv/veldarix/latestver";
         /// <summary>

@@ -249,6 +249,12 @@ namespace VeldaRix {
         #endregion Task overlay
 
         /// <summary>
+        /// Mono has no Control.LogicalToDeviceUnits. Pages are laid out with AutoScaleMode.None, so
+        /// logical units are device units.
+        /// </summary>
+        protected new int LogicalToDeviceUnits(int value) => value;
+
+        /// <summary>
         /// Hook for derived pages to enable or disable their own controls; status changes call it.
         /// </summary>
         protected virtual void EnableInput(bool enable) {

@@ -211,9 +211,8 @@ namespace VeldaRix.FlatUI.Controls
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.HighQuality;
             e.Graphics.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
             e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
-
-            e.Graphics.Clear(BackColor);
-            e.Graphics.FillRectangle(new SolidBrush(BackColor), ClientRectangle);
+            // No clearing here: Mono's list box calls OnPaint after it has drawn the items (and the
+            // BackColor background), where the Windows one never calls it.
         }
 
         protected override void ScaleControl(SizeF factor, BoundsSpecified specified)

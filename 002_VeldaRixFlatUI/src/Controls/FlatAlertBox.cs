@@ -187,5 +187,13 @@ namespace VeldaRix.FlatUI.Controls
             // messages.
             Invalidate();
         }
+
+        /// <summary>
+        /// Scales by the tracked factor; Mono has no Control.LogicalToDeviceUnits.
+        /// </summary>
+        private new int LogicalToDeviceUnits(int value)
+        {
+            return (int)Math.Round(value * scaleFactor);
+        }
     }
 }

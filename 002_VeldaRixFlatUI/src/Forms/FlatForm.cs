@@ -202,9 +202,9 @@ namespace VeldaRix.FlatUI.Forms
 
         protected int LogicalToDeviceUnits(int value)
         {
-            // Scaling goes through the first child control, which is always the close button added
-            // in the constructor; this assumes that button stays at index 0 of Controls.
-            return Controls[0].LogicalToDeviceUnits(value);
+            // The forms are laid out with AutoScaleMode.None, so logical units are device units
+            // (Mono has no Control.LogicalToDeviceUnits).
+            return value;
         }
 
         public override void DpiScaleChanged(SizeF scaleFactor)

@@ -1,10 +1,8 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using VeldaRix.ColorManagement;
 using VeldaRix.Dialogs;
 using VeldaRix.Dialogs.Common;
 using VeldaRix.Exceptions;

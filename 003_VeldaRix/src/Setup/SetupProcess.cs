@@ -350,7 +350,7 @@ namespace VeldaRix.Setup
             Log.Info("Applying the WIM image to: " + CurrentInstallation.Disk.WindowsPartitionLetter);
 
             // If the deployer is neither value, nothing is applied and no error is raised.
-            if (CurrentInstallation.InstallOptions.ImageDeployer == ImageDeployer.WindowsImaging)
+            if (CurrentInstallation.InstallOptions.ImageDeployer == ImageDeployer.WIMGAPI)
             {
                 Log.Trace("Started Windows Imaging");
                 await WIMGAPIWrapper.ApplyImage(CurrentInstallation.Image, CurrentInstallation.Disk, CurrentInstallation.ImageEdition, ImageApplyProgressCallback);
@@ -683,7 +683,7 @@ namespace VeldaRix.Setup
             Log.Info("Running \"{0}\"", Path.GetFileName(PreFinalizeScriptPath));
 
             // This process is used to launch the script. The wrapper redirects stdout to output to our callback.
-            ProcessWrapper process = new ProcessWrapper(PreFinalizeScriptPath, redirectOutput: true);
+            ProcessWrapper process = new ProcessWrapper(PreFinalizeScriptPath);
 
             // Setup environment variables available to script
             process.EnvironmentVariables["VELDARIX_APP_DIR"] = Constants.AppPath;

@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
-using VeldaRix.CoreFunctionality;
 
 namespace VeldaRix.Windows
 {

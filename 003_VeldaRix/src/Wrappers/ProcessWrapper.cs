@@ -1,3 +1,4 @@
+using System;
 using System.Text;
 using System.IO;
 using System.Diagnostics;
@@ -234,7 +235,9 @@ namespace VeldaRix.Wrappers
             }
             catch { }
 
-            process.Dispose();
+            // From the finalizer, the process's own streams may have been finalized first, and
+            // disposing the process then throws, which would end the program.
+            try { process.Dispose(); } catch (ObjectDisposedException) { }
         }
 
         /// <summary>

@@ -9,7 +9,7 @@ namespace VeldaRix.Dialogs.Common
         public LocalPackageWarnDialog()
         {
             ConfigName = "LocalPackageWarnDialog";
-            Type = FlatMessageBoxType.WARNING;
+            Type = FlatMessageBoxType.Warning;
             HeadingText = Locale.GetText("MessageBox.Common", "Heading.Warning");
             MessageText = Locale.GetText("General", "MessageBox.CustomPackageWarn");
             Buttons = MessageBoxButtons.YesNo;

@@ -10,7 +10,7 @@ namespace VeldaRix.Dialogs.Common
     {
         public PackageExceptionDialog(Exception exception, Device device)
         {
-            Type = FlatMessageBoxType.ERROR;
+            Type = FlatMessageBoxType.Error;
             Buttons = MessageBoxButtons.OK;
 
             // Package.Verify throws FileException for an invalid package. The message names the

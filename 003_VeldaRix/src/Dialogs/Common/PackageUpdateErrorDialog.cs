@@ -9,7 +9,7 @@ namespace VeldaRix.Dialogs.Common
         /// </summary>
         public PackageUpdateErrorDialog()
         {
-            Type = FlatMessageBoxType.WARNING;
+            Type = FlatMessageBoxType.Warning;
             HeadingText = Locale.GetText("General", "MessageBox.PackageUpdateError.Heading");
             MessageText = Locale.GetText("General", "MessageBox.PackageUpdateError.Message");
             Buttons = System.Windows.Forms.MessageBoxButtons.AbortRetryIgnore;

@@ -17,6 +17,11 @@ namespace VeldaRix.Setup.Prerequisites.Devices
         /// Zero sets no lower build limit, so any build passes this check.
         /// </summary>
         public override int MinBuildSupported { get { return 0; } }
+        public override int MaxBuildSupported { get { return 25163; } }
+        /// <summary>
+        /// The Pi 2/3 firmware needs the GPT workaround, as for RPi3_ARM64.
+        /// </summary>
+        public override bool RequiresGptWorkaround { get { return true; } }
 
         public override GithubPackageSource DriversPackageSource { get { return new GithubPackageSource("galrerix/RPi-Windows-Drivers", "RPi3_Windows_ARM32"); } }
         public override GithubPackageSource UEFIPackageSource { get { return new GithubPackageSource("galrerix/RPi-UEFI"); } }

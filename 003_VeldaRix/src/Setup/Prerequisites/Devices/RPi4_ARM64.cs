@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VeldaRix.Utils.System;
 
 namespace VeldaRix.Setup.Prerequisites.Devices
 {

@@ -1,0 +1,21 @@
+namespace VeldaRix.Setup
+{
+    /// <summary>
+    /// A step of the installation. The name is also the key of its text in the language files.
+    /// </summary>
+    public class SetupPhase
+    {
+        public string Name { get; }
+
+        /// <summary>
+        /// True for phases that can take a long time, such as applying the image.
+        /// </summary>
+        public bool IsLenghty { get; }
+
+        public SetupPhase(string name, bool isLenghty)
+        {
+            Name = name;
+            IsLenghty = isLenghty;
+        }
+    }
+}

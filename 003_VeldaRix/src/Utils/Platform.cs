@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+
+namespace VeldaRix.Utils
+{
+    /// <summary>
+    /// Facts about the system the program runs on.
+    /// </summary>
+    static class Platform
+    {
+        /// <summary>
+        /// The folder of the system tools (bcdboot, bcdedit) as this process sees it. A 32-bit
+        /// process on 64-bit Windows is redirected from System32 to SysWOW64, which has no such
+        /// tools, so it goes through Sysnative.
+        /// </summary>
+        public static string GetSysFolderPath()
+        {
+            string folder = Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess ? "Sysnative" : "System32";
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), folder);
+        }
+    }
+}
