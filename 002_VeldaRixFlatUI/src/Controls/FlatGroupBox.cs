@@ -7,7 +7,7 @@ namespace VeldaRix.FlatUI.Controls
     /// Container painted with BaseColor, its Text at the top left (ShowText) and an optional frame
     /// (ShowBorder). Child controls keep the positions they are given.
     /// </summary>
-    public class FlatGroupBox : ContainerControl
+    public class FlatGroupBox : Panel
     {
         private Color _BaseColor = Color.Transparent;
         private Color _BorderColor = Color.FromArgb(35, 168, 109);

@@ -88,6 +88,8 @@ namespace VeldaRix.Windows
         private void OnLanguageChanged()
         {
             Text = Locale.GetText(this, "WindowTitle");
+            // The title bar is painted by the window itself.
+            Invalidate();
             BackBtn.Text = Locale.GetText(this, nameof(BackBtn));
             UpdateNavigation();
         }

@@ -47,9 +47,8 @@ namespace VeldaRix.Wrappers {
             if (m.Success) {
                 string percentage           = m.Groups[1].Value;
                 try {
-                    // DISM output percentages are divided by ten and rounded, so 57.3% is reported
-                    // as 6.
-                    uint roundedPercentage  = Convert.ToUInt32(Convert.ToDouble(percentage) / 10d);
+                    // DISM output percentages are rounded, so 57.3% is reported as 57.
+                    uint roundedPercentage  = Convert.ToUInt32(Convert.ToDouble(percentage));
                     progressCallback.Invoke(roundedPercentage);
                     return;
                 } catch (FormatException e) {

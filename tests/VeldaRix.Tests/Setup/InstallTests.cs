@@ -278,7 +278,8 @@ namespace VeldaRix.Tests.Setup
             Assert.Matches($@"start=\s*296960, size=\s*{end - 296960},", Output("sfdisk", $"-d '{DiskPath(2)}'"));
             // DISM's progress lines, as the apply goes.
             var applying = updates.Where(u => u.Phase.Name == "InstallingWindows" && u.Status == SetupStatus.Progress).Select(u => u.Progress.CurrentOperation).ToList();
-            Assert.True(applying.Count > 1 && applying.Last() > applying.First());
+            Assert.True(applying.Count > 1 && applying.First() < 100);
+            Assert.Equal(100u, applying.Last());
             Assert.Contains(updates, u => u.Phase.Name == "RunningScript" && u.Progress.CurrentOperation == 42);
             string log = Path.Combine(Constants.LogsPath, DateTime.Now.ToString("yyyy-MM-dd") + ".log");
             Assert.Contains("The script sees " + installation.Disk.WindowsPartitionLetter + ":", File.ReadAllText(log));
