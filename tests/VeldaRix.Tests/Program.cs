@@ -12,6 +12,9 @@ namespace VeldaRix.Tests
     {
         static int Main(string[] args)
         {
+            // Threads blocked by the tests must not leave the in-process server and the program's
+            // tasks waiting for pool threads that Mono adds only slowly.
+            ThreadPool.SetMinThreads(32, 32);
             TestEnvironment.SetUp();
             int passed = 0, failed = 0;
             var finished = new ManualResetEvent(false);

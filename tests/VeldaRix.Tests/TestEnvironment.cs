@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Windows.Forms;
 using StandInServer;
 using VeldaRix.Wrappers;
 
@@ -28,6 +27,7 @@ namespace VeldaRix.Tests
         /// </summary>
         public static void SetUp()
         {
+            UiThread.Start();
             RepositoryPath = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(RepositoryPath, "VeldaRix.slnx")))
                 RepositoryPath = Path.GetDirectoryName(RepositoryPath.TrimEnd('/'));
@@ -58,8 +58,6 @@ namespace VeldaRix.Tests
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SetUpProgram()
         {
-            // Each test's window gets a WindowContext of its own instead.
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             File.WriteAllText(Constants.ConfigFile, "[VeldaRix Configuration File]\nWizardBasicMode = 0\n");
             Config.Load();
             Locale.LoadLanguages();

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace VeldaRix.FlatUI.Controls
@@ -55,5 +56,125 @@ namespace VeldaRix.FlatUI.Controls
         {
             OnClick(e);
         }
+
+        #region Checked state, colours and layout of the check box and the radio button
+
+        private bool _Checked, _AutoSizeWidth;
+        private Color _BaseColor = Color.FromArgb(60, 70, 73);
+        private Color _CheckColor = Color.FromArgb(35, 168, 109);
+        private Color _TextColor = Color.FromArgb(243, 243, 243);
+
+        /// <summary>
+        /// True while the mouse is over the control.
+        /// </summary>
+        protected bool Hovered { get; private set; }
+
+        public event EventHandler CheckedChanged;
+
+        public bool Checked
+        {
+            get { return _Checked; }
+            set
+            {
+                if (_Checked == value)
+                    return;
+                if (value)
+                    OnChecking();
+                _Checked = value;
+                Invalidate();
+                CheckedChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Runs when Checked turns true, before the change is made and reported.
+        /// </summary>
+        protected virtual void OnChecking()
+        {
+        }
+
+        /// <summary>
+        /// When set, the width follows the mark and the text.
+        /// </summary>
+        public bool AutoSizeWidth
+        {
+            get { return _AutoSizeWidth; }
+            set { _AutoSizeWidth = value; FitWidth(); }
+        }
+
+        public Color BaseColor { get { return _BaseColor; } set { _BaseColor = value; Invalidate(); } }
+        public Color CheckColor { get { return _CheckColor; } set { _CheckColor = value; Invalidate(); } }
+        public Color TextColor { get { return _TextColor; } set { _TextColor = value; Invalidate(); } }
+
+        protected FlatOptionControlBase()
+        {
+            SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
+            BackColor = Color.Transparent;
+            Cursor = Cursors.Hand;
+            Size = new Size(150, 25);
+        }
+
+        /// <summary>
+        /// The mark: a square as high as the font, vertically centred at the left edge.
+        /// </summary>
+        protected Rectangle MarkRectangle
+        {
+            get
+            {
+                int size = Math.Min(Height - 2, Font.Height);
+                return new Rectangle(1, (Height - size) / 2, size - 1, size - 1);
+            }
+        }
+
+        /// <summary>
+        /// Draws the text after the mark.
+        /// </summary>
+        protected void DrawText(Graphics graphics)
+        {
+            int left = Font.Height + 6;
+            TextRenderer.DrawText(graphics, Text, Font, new Rectangle(left, 0, Width - left, Height), TextColor,
+                TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+        }
+
+        private int TextWidth => Font.Height + 6 + TextRenderer.MeasureText(Text, Font).Width + 2;
+
+        private void FitWidth()
+        {
+            if (AutoSizeWidth)
+                Width = TextWidth;
+        }
+
+        protected override void OnMouseEnter(EventArgs e)
+        {
+            base.OnMouseEnter(e);
+            Hovered = true;
+            Invalidate();
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            Hovered = false;
+            Invalidate();
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            FitWidth();
+            Invalidate();
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            base.OnFontChanged(e);
+            FitWidth();
+        }
+
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            return AutoSizeWidth ? new Size(TextWidth, Height) : base.GetPreferredSize(proposedSize);
+        }
+        #endregion
     }
 }

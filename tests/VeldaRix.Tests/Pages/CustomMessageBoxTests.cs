@@ -9,25 +9,28 @@ namespace VeldaRix.Tests.Pages
         [Fact]
         public void ATickedListedAnswerIsReplayedWithoutShowing()
         {
-            try
+            UiThread.Run(() =>
             {
-                using (var host = new PageHost())
+                try
                 {
-                    // No is not among the answers the custom package warning remembers.
-                    host.Answer("+No", "+Yes");
-                    Assert.Equal(DialogResult.No, new LocalPackageWarnDialog().Show(host.Window).DialogResult);
-                    Assert.Equal(DialogResult.Yes, new LocalPackageWarnDialog().Show(host.Window).DialogResult);
+                    using (var host = new PageHost())
+                    {
+                        // No is not among the answers the custom package warning remembers.
+                        host.Answer("+No", "+Yes");
+                        Assert.Equal(DialogResult.No, new LocalPackageWarnDialog().Show(host.Window).DialogResult);
+                        Assert.Equal(DialogResult.Yes, new LocalPackageWarnDialog().Show(host.Window).DialogResult);
 
-                    var replayed = new LocalPackageWarnDialog();
-                    Assert.Equal(DialogResult.Yes, replayed.Show(host.Window).DialogResult);
-                    Assert.False(replayed.Shown);
-                    Assert.Equal(2, host.Dialogs.Count);
+                        var replayed = new LocalPackageWarnDialog();
+                        Assert.Equal(DialogResult.Yes, replayed.Show(host.Window).DialogResult);
+                        Assert.False(replayed.Shown);
+                        Assert.Equal(2, host.Dialogs.Count);
+                    }
                 }
-            }
-            finally
-            {
-                Config.WriteBool("LocalPackageWarnDialog.ShowAgain", true);
-            }
+                finally
+                {
+                    Config.WriteBool("LocalPackageWarnDialog.ShowAgain", true);
+                }
+            });
         }
     }
 }

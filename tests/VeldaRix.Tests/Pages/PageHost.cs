@@ -24,11 +24,9 @@ namespace VeldaRix.Tests.Pages
         public readonly List<string> Dialogs = new List<string>();
         private readonly Queue<string> answers = new Queue<string>();
         private readonly Timer timer = new Timer { Interval = 400 };
-        private readonly WindowContext context;
 
         public PageHost()
         {
-            context = new WindowContext(Window);
             Window.Show();
             timer.Tick += Answer;
             timer.Start();
@@ -145,7 +143,6 @@ namespace VeldaRix.Tests.Pages
             Window.Controls.Clear();
             Window.Close();
             Pointer.Pump(100);
-            context.Dispose();
         }
     }
 }

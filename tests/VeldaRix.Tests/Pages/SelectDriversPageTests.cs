@@ -35,79 +35,91 @@ namespace VeldaRix.Tests.Pages
         [Fact]
         public void ServerDriversAskTheirLicencesOnce()
         {
-            PageHost.Publish(Repository, "v1", "RPi4_Windows_ARM64_v1.zip", Drivers);
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = ChooseServer(host, "Accept", "Accept");
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.True(File.Exists(Path.Combine(host.Installation.DriversPackage.ExtractedPath, "sd", "sd.inf")));
-                Assert.Equal(2, host.Dialogs.Count);
+                PageHost.Publish(Repository, "v1", "RPi4_Windows_ARM64_v1.zip", Drivers);
+                using (var host = new PageHost())
+                {
+                    var page = ChooseServer(host, "Accept", "Accept");
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.True(File.Exists(Path.Combine(host.Installation.DriversPackage.ExtractedPath, "sd", "sd.inf")));
+                    Assert.Equal(2, host.Dialogs.Count);
 
-                page = ChooseServer(host);
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.Equal(2, host.Dialogs.Count);
-            }
+                    page = ChooseServer(host);
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.Equal(2, host.Dialogs.Count);
+                }
+            });
         }
 
         [Fact]
         public void ARefusedLicenceLeavesNoDrivers()
         {
-            PageHost.Publish(Repository, "v1", "RPi4_Windows_ARM64_v1.zip", Drivers);
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = ChooseServer(host, "Decline", "Cancel");
-                Assert.Equal(UIStatus.Error, page.Status);
-                Assert.Null(host.Installation.DriversPackage);
+                PageHost.Publish(Repository, "v1", "RPi4_Windows_ARM64_v1.zip", Drivers);
+                using (var host = new PageHost())
+                {
+                    var page = ChooseServer(host, "Decline", "Cancel");
+                    Assert.Equal(UIStatus.Error, page.Status);
+                    Assert.Null(host.Installation.DriversPackage);
 
-                // Asked again next time.
-                ChooseServer(host, "Accept", "Accept");
-                Assert.Equal(4, host.Dialogs.Count);
-            }
+                    // Asked again next time.
+                    ChooseServer(host, "Accept", "Accept");
+                    Assert.Equal(4, host.Dialogs.Count);
+                }
+            });
         }
 
         [Fact]
         public void ADroppedZipIsTakenAfterTheWarning()
         {
-            string source = Path.Combine(TestEnvironment.RootPath, "local-drivers");
-            Directory.CreateDirectory(source);
-            File.WriteAllText(Path.Combine(source, "usb.inf"), "");
-            string zip = source + ".zip";
-            ZipFile.CreateFromDirectory(source, zip);
-
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = host.Enter(new SelectDriversPage());
-                var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { zip }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-                host.Answer("Yes");
-                typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { drop });
-                host.WaitWhileBusy(page);
+                string source = Path.Combine(TestEnvironment.RootPath, "local-drivers");
+                Directory.CreateDirectory(source);
+                File.WriteAllText(Path.Combine(source, "usb.inf"), "");
+                string zip = source + ".zip";
+                ZipFile.CreateFromDirectory(source, zip);
 
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.Equal(zip, host.Installation.DriversPackage.FilePath);
-                Assert.True(File.Exists(Path.Combine(host.Installation.DriversPackage.ExtractedPath, "usb.inf")));
-                Assert.Single(host.Dialogs);
-            }
+                using (var host = new PageHost())
+                {
+                    var page = host.Enter(new SelectDriversPage());
+                    var drop = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { zip }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+                    host.Answer("Yes");
+                    typeof(Control).GetMethod("OnDragDrop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page, new object[] { drop });
+                    host.WaitWhileBusy(page);
+
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.Equal(zip, host.Installation.DriversPackage.FilePath);
+                    Assert.True(File.Exists(Path.Combine(host.Installation.DriversPackage.ExtractedPath, "usb.inf")));
+                    Assert.Single(host.Dialogs);
+                }
+            });
         }
 
         [Fact]
         public void ADriversFolderSettingIsUsedWithoutShowingThePage()
         {
-            Config.Write("DriversPath", TestEnvironment.RootPath);
-            try
+            UiThread.Run(() =>
             {
-                using (var host = new PageHost())
+                Config.Write("DriversPath", TestEnvironment.RootPath);
+                try
                 {
-                    var page = host.Add(new SelectDriversPage());
-                    Assert.True(page.AutoSelection);
-                    Assert.False(page.ShowOnAutoSelection);
-                    host.Enter(page);
-                    Assert.Equal(TestEnvironment.RootPath, host.Installation.DriversPackage.ExtractedPath);
+                    using (var host = new PageHost())
+                    {
+                        var page = host.Add(new SelectDriversPage());
+                        Assert.True(page.AutoSelection);
+                        Assert.False(page.ShowOnAutoSelection);
+                        host.Enter(page);
+                        Assert.Equal(TestEnvironment.RootPath, host.Installation.DriversPackage.ExtractedPath);
+                    }
                 }
-            }
-            finally
-            {
-                Config.Write("DriversPath", null);
-            }
+                finally
+                {
+                    Config.Write("DriversPath", null);
+                }
+            });
         }
     }
 }

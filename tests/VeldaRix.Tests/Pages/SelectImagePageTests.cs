@@ -37,61 +37,67 @@ namespace VeldaRix.Tests.Pages
         [Fact]
         public void ListsTheEditionsAndRefusesOneTheBoardDoesNotRun()
         {
-            string wim = MakeWim(NewFolder("image-wim"));
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = host.Enter(new SelectImagePage());
-                page.LoadImage(wim);
-                host.WaitWhileBusy(page);
-                var list = PageHost.Find<FlatAdvancedListBox>(page, "EditionsListBox");
-                Assert.Equal(new[] { "Windows Pro 22000", "Windows Pro 18363" }, list.Items.Cast<FlatAdvancedListBoxItem>().Select(item => item.Name.Text));
+                string wim = MakeWim(NewFolder("image-wim"));
+                using (var host = new PageHost())
+                {
+                    var page = host.Enter(new SelectImagePage());
+                    page.LoadImage(wim);
+                    host.WaitWhileBusy(page);
+                    var list = PageHost.Find<FlatAdvancedListBox>(page, "EditionsListBox");
+                    Assert.Equal(new[] { "Windows Pro 22000", "Windows Pro 18363" }, list.Items.Cast<FlatAdvancedListBoxItem>().Select(item => item.Name.Text));
 
-                list.SelectedIndex = 0;
-                Assert.True(page.SelectionOk);
-                Assert.Equal(wim, host.Installation.Image.Path);
-                Assert.Equal(1u, host.Installation.ImageEdition.Index);
+                    list.SelectedIndex = 0;
+                    Assert.True(page.SelectionOk);
+                    Assert.Equal(wim, host.Installation.Image.Path);
+                    Assert.Equal(1u, host.Installation.ImageEdition.Index);
 
-                list.SelectedIndex = 1;
-                Assert.False(page.SelectionOk);
-                Assert.Single(host.Dialogs);
+                    list.SelectedIndex = 1;
+                    Assert.False(page.SelectionOk);
+                    Assert.Single(host.Dialogs);
 
-                // The Pi 3 runs it; when the board is a Pi 4 again, the page refuses it on entry.
-                host.Installation.Device = Installation.SupportedDevices[0];
-                list.SelectedIndex = 1;
-                Assert.True(page.SelectionOk);
-                host.Installation.Device = PageHost.Board;
-                host.Enter(page);
-                Assert.False(page.SelectionOk);
-                Assert.Equal(2, host.Dialogs.Count);
-            }
+                    // The Pi 3 runs it; when the board is a Pi 4 again, the page refuses it on entry.
+                    host.Installation.Device = Installation.SupportedDevices[0];
+                    list.SelectedIndex = 1;
+                    Assert.True(page.SelectionOk);
+                    host.Installation.Device = PageHost.Board;
+                    host.Enter(page);
+                    Assert.False(page.SelectionOk);
+                    Assert.Equal(2, host.Dialogs.Count);
+                }
+            });
         }
 
         [Fact]
         public void FindsTheImageInAnIsoAndUnmountsItOnClose()
         {
-            string folder = NewFolder("image-iso");
-            string isoFiles = Path.Combine(folder, "iso");
-            Directory.CreateDirectory(Path.Combine(isoFiles, "sources"));
-            File.Move(MakeWim(folder), Path.Combine(isoFiles, "sources", "install.wim"));
-            string iso = Path.Combine(folder, "windows.iso");
-            TestEnvironment.Run("xorriso", $"-as mkisofs -quiet -J -R -o {iso} {isoFiles}");
-
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = host.Enter(new SelectImagePage());
-                page.LoadImage(iso);
-                host.WaitWhileBusy(page);
-                PageHost.Find<FlatAdvancedListBox>(page, "EditionsListBox").SelectedIndex = 0;
-                Assert.True(page.SelectionOk);
-                Assert.True(File.Exists(host.Installation.Image.Path));
-                Assert.Equal("install.wim", Path.GetFileName(host.Installation.Image.Path));
+                string folder = NewFolder("image-iso");
+                string isoFiles = Path.Combine(folder, "iso");
+                Directory.CreateDirectory(Path.Combine(isoFiles, "sources"));
+                File.Move(MakeWim(folder), Path.Combine(isoFiles, "sources", "install.wim"));
+                string iso = Path.Combine(folder, "windows.iso");
+                TestEnvironment.Run("xorriso", $"-as mkisofs -quiet -J -R -o {iso} {isoFiles}");
 
-                string mountPath = host.Installation.Image.ISOMountPath;
-                Task closing = page.Close();
-                for (int i = 0; i < 100 && !closing.IsCompleted; i++)
-                    Pointer.Pump(100);
-                Assert.False(Directory.Exists(mountPath));
-            }
+                using (var host = new PageHost())
+                {
+                    var page = host.Enter(new SelectImagePage());
+                    page.LoadImage(iso);
+                    host.WaitWhileBusy(page);
+                    PageHost.Find<FlatAdvancedListBox>(page, "EditionsListBox").SelectedIndex = 0;
+                    Assert.True(page.SelectionOk);
+                    Assert.True(File.Exists(host.Installation.Image.Path));
+                    Assert.Equal("install.wim", Path.GetFileName(host.Installation.Image.Path));
+
+                    string mountPath = host.Installation.Image.ISOMountPath;
+                    Task closing = page.Close();
+                    for (int i = 0; i < 100 && !closing.IsCompleted; i++)
+                        Pointer.Pump(100);
+                    Assert.False(Directory.Exists(mountPath));
+                }
+            });
         }
     }
 }

@@ -26,46 +26,52 @@ namespace VeldaRix.Tests.Pages
         [Fact]
         public void FirmwareIsDownloadedThenUpdatedOnlyWhenANewerReleaseIsOut()
         {
-            PageHost.Publish(Repository, "v1.0", "RPi4_UEFI_Firmware_v1.0.zip", Firmware);
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                var page = host.Enter(new SelectUEFIPage());
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.Equal(CopyPath, host.Installation.UEFIPackage.ExtractedPath);
-                Assert.Equal("v1.0 config.txt", ConfigTxt);
+                PageHost.Publish(Repository, "v1.0", "RPi4_UEFI_Firmware_v1.0.zip", Firmware);
+                using (var host = new PageHost())
+                {
+                    var page = host.Enter(new SelectUEFIPage());
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.Equal(CopyPath, host.Installation.UEFIPackage.ExtractedPath);
+                    Assert.Equal("v1.0 config.txt", ConfigTxt);
 
-                // The same release is not downloaded again.
-                File.WriteAllText(Path.Combine(CopyPath, "config.txt"), "edited");
-                host.Enter(new SelectUEFIPage());
-                Assert.Equal("edited", ConfigTxt);
+                    // The same release is not downloaded again.
+                    File.WriteAllText(Path.Combine(CopyPath, "config.txt"), "edited");
+                    host.Enter(new SelectUEFIPage());
+                    Assert.Equal("edited", ConfigTxt);
 
-                PageHost.Publish(Repository, "v1.1", "RPi4_UEFI_Firmware_v1.1.zip", Firmware);
-                page = host.Enter(new SelectUEFIPage());
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.Equal("v1.1 config.txt", ConfigTxt);
-                Assert.Empty(host.Dialogs);
-            }
+                    PageHost.Publish(Repository, "v1.1", "RPi4_UEFI_Firmware_v1.1.zip", Firmware);
+                    page = host.Enter(new SelectUEFIPage());
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.Equal("v1.1 config.txt", ConfigTxt);
+                    Assert.Empty(host.Dialogs);
+                }
+            });
         }
 
         [Fact]
         public void AFailedDownloadIsAnErrorOrOffersTheLocalCopy()
         {
-            using (var host = new PageHost())
+            UiThread.Run(() =>
             {
-                // No release and no copy.
-                var page = host.Enter(new SelectUEFIPage(), "OK");
-                Assert.Equal(UIStatus.Error, page.Status);
-                Assert.Null(host.Installation.UEFIPackage);
+                using (var host = new PageHost())
+                {
+                    // No release and no copy.
+                    var page = host.Enter(new SelectUEFIPage(), "OK");
+                    Assert.Equal(UIStatus.Error, page.Status);
+                    Assert.Null(host.Installation.UEFIPackage);
 
-                // A copy without a release: Retry fails again, Ignore takes the copy.
-                PageHost.Publish(Repository, "v1.0", "RPi4_UEFI_Firmware_v1.0.zip", Firmware);
-                host.Enter(new SelectUEFIPage());
-                Directory.Delete(Path.Combine(TestEnvironment.ReleasesPath, Repository), true);
-                page = host.Enter(new SelectUEFIPage(), "Retry", "Ignore");
-                Assert.Equal(UIStatus.Success, page.Status);
-                Assert.Equal(CopyPath, host.Installation.UEFIPackage.ExtractedPath);
-                Assert.Equal(new[] { "FlatMessageBoxForm:OK", "FlatMessageBoxForm:Retry", "FlatMessageBoxForm:Ignore" }, host.Dialogs);
-            }
+                    // A copy without a release: Retry fails again, Ignore takes the copy.
+                    PageHost.Publish(Repository, "v1.0", "RPi4_UEFI_Firmware_v1.0.zip", Firmware);
+                    host.Enter(new SelectUEFIPage());
+                    Directory.Delete(Path.Combine(TestEnvironment.ReleasesPath, Repository), true);
+                    page = host.Enter(new SelectUEFIPage(), "Retry", "Ignore");
+                    Assert.Equal(UIStatus.Success, page.Status);
+                    Assert.Equal(CopyPath, host.Installation.UEFIPackage.ExtractedPath);
+                    Assert.Equal(new[] { "FlatMessageBoxForm:OK", "FlatMessageBoxForm:Retry", "FlatMessageBoxForm:Ignore" }, host.Dialogs);
+                }
+            });
         }
     }
 }

@@ -128,12 +128,14 @@ namespace VeldaRix.Tests.Setup
             AutorunPolicy.SetValue(AutorunBefore).Wait();
             try
             {
-                using (var form = new Form { ClientSize = new System.Drawing.Size(842, 362) })
-                using (new WindowContext(form))
+                UiThread.Run(() =>
                 {
-                    form.Show();
-                    action(form);
-                }
+                    using (var form = new Form { ClientSize = new System.Drawing.Size(842, 362) })
+                    {
+                        form.Show();
+                        action(form);
+                    }
+                });
             }
             finally
             {
