@@ -1,5 +1,5 @@
 #!/bin/bash
-# Lays out a stand-in Windows machine folder (notes/STANDIN-MACHINE.md): stubs/machine.sh DIR makes
+# Lays out a stand-in Windows machine folder (README, "The stand-ins"): stubs/machine.sh DIR makes
 # DIR with SysWOW64/ and System32/ linking to the tool stand-ins of stubs/tools, and the disk files
 # \\.\PhysicalDrive1 (32 GB) and \\.\PhysicalDrive2 (8 GB), sparse, unless they exist.
 set -e

@@ -1,5 +1,5 @@
 # Shared by the stand-ins of Windows' diskpart, dism, bcdboot and bcdedit (stubs/tools/*.exe): the
-# stand-in machine of notes/STANDIN-MACHINE.md. The working directory is the machine; disk N is the
+# stand-in machine of README, "The stand-ins". The working directory is the machine; disk N is the
 # raw image file "\\.\PhysicalDriveN" (partition table written with sfdisk), partition K keeps its
 # files in the folder "\\.\PhysicalDriveN.partK", and drive letter X is the entry "X:\" (a relative
 # link to a partition folder, or a folder).

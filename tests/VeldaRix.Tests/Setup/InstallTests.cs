@@ -75,7 +75,7 @@ namespace VeldaRix.Tests.Setup
         }
 
         /// <summary>
-        /// A stand-in FFU (notes/STANDIN-MACHINE.md) of a GPT disk whose Windows holds an old driver;
+        /// A stand-in FFU (README, "The stand-ins") of a GPT disk whose Windows holds an old driver;
         /// without layout when it is to be broken.
         /// </summary>
         private static string MakeFfu(string name, bool broken = false)
