@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using StandInServer;
@@ -90,16 +91,43 @@ namespace VeldaRix.Tests
         }
 
         /// <summary>
-        /// Runs a command line tool and fails when it fails.
+        /// Runs a command line tool and returns its output; fails when it fails.
         /// </summary>
-        public static void Run(string fileName, string arguments)
+        public static string Run(string fileName, string arguments)
         {
-            using (Process process = Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = false }))
+            using (Process process = Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
             {
+                string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 if (process.ExitCode != 0)
                     throw new Exception($"{fileName} {arguments} has returned {process.ExitCode}");
+                return output;
             }
+        }
+
+        /// <summary>
+        /// Adds the folder to the WIM (made when missing) as an ARM64 Windows image of the build.
+        /// </summary>
+        public static void Capture(string tree, string wim, string name, string build = "22631")
+        {
+            Run(File.Exists(wim) ? "wimappend" : "wimcapture", $"\"{tree}\" \"{wim}\" \"{name}\" --image-property WINDOWS/ARCH=12 --image-property WINDOWS/VERSION/MAJOR=10 " +
+                $"--image-property WINDOWS/VERSION/BUILD={build} --image-property WINDOWS/EDITIONID=Professional --image-property WINDOWS/LANGUAGES/LANGUAGE=en-US");
+        }
+
+        /// <summary>
+        /// Makes the zip at path holding the given files, each containing the text and its own name.
+        /// </summary>
+        public static string MakeZip(string path, string text, params string[] files)
+        {
+            string source = Path.Combine(RootPath, Path.GetFileName(path) + ".files");
+            foreach (string file in files)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(source, file)));
+                File.WriteAllText(Path.Combine(source, file), text + file);
+            }
+            ZipFile.CreateFromDirectory(source, path);
+            Directory.Delete(source, true);
+            return path;
         }
     }
 }

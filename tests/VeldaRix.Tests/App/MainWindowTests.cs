@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using VeldaRix.FlatUI.Controls;
 using VeldaRix.Tests.FlatUI;
+using VeldaRix.Tests.Pages;
 using VeldaRix.Windows;
 using VeldaRix.Wrappers;
 using Xunit;
@@ -12,11 +13,6 @@ namespace VeldaRix.Tests.App
 {
     public class MainWindowTests
     {
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true).Single();
-        }
-
         [Fact]
         public void StartsOnTheBoardPageAndTranslatesItAtOnce()
         {
@@ -35,18 +31,18 @@ namespace VeldaRix.Tests.App
                     window.Show();
                     Pointer.Pump(300);
 
-                    var boardPage = Find<UIPage>(window, "SelectDevicePage");
+                    var boardPage = PageHost.Find<UIPage>(window, "SelectDevicePage");
                     Assert.True(boardPage.Visible);
-                    var nextButton = Find<FlatButton>(window, "NextBtn");
+                    var nextButton = PageHost.Find<FlatButton>(window, "NextBtn");
                     Assert.False(nextButton.Enabled);
-                    Find<FlatAdvancedListBox>(boardPage, "DevicesListBox").SelectedIndex = 1;
+                    PageHost.Find<FlatAdvancedListBox>(boardPage, "DevicesListBox").SelectedIndex = 1;
                     Assert.True(nextButton.Enabled);
 
-                    var languages = Find<FlatComboBox>(window, "LanguageCombo");
+                    var languages = PageHost.Find<FlatComboBox>(window, "LanguageCombo");
                     languages.SelectedIndex = Locale.Languages.FindIndex(language => language.Code == "xx-XX");
                     var texts = boardPage.Controls.OfType<Label>().Select(label => label.Text)
                         .Concat(window.Controls.OfType<FlatButton>().Select(button => button.Text))
-                        .Concat(Find<FlatAdvancedListBox>(boardPage, "DevicesListBox").Items.Cast<FlatAdvancedListBoxItem>().Select(item => item.Description.Text))
+                        .Concat(PageHost.Find<FlatAdvancedListBox>(boardPage, "DevicesListBox").Items.Cast<FlatAdvancedListBoxItem>().Select(item => item.Description.Text))
                         .Append(window.Text);
                     Assert.All(texts, text => Assert.StartsWith("[xx]", text));
                 }

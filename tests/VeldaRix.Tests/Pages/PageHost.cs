@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
 using VeldaRix.FlatUI.Controls;
@@ -110,15 +109,8 @@ namespace VeldaRix.Tests.Pages
         public static void Publish(string repository, string tag, string asset, params string[] files)
         {
             string tagPath = Path.Combine(TestEnvironment.ReleasesPath, repository, tag);
-            string source = Path.Combine(TestEnvironment.RootPath, "release-files");
-            foreach (string file in files)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(source, file)));
-                File.WriteAllText(Path.Combine(source, file), tag + " " + file);
-            }
             Directory.CreateDirectory(tagPath);
-            ZipFile.CreateFromDirectory(source, Path.Combine(tagPath, asset));
-            Directory.Delete(source, true);
+            TestEnvironment.MakeZip(Path.Combine(tagPath, asset), tag + " ", files);
             Directory.SetLastWriteTimeUtc(tagPath, DateTime.UtcNow.AddMinutes(Directory.GetDirectories(Path.GetDirectoryName(tagPath)).Length));
         }
 

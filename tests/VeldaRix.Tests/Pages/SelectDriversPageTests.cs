@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Reflection;
 using System.Windows.Forms;
 using VeldaRix.FlatUI.Controls;
@@ -76,11 +75,7 @@ namespace VeldaRix.Tests.Pages
         {
             UiThread.Run(() =>
             {
-                string source = Path.Combine(TestEnvironment.RootPath, "local-drivers");
-                Directory.CreateDirectory(source);
-                File.WriteAllText(Path.Combine(source, "usb.inf"), "");
-                string zip = source + ".zip";
-                ZipFile.CreateFromDirectory(source, zip);
+                string zip = TestEnvironment.MakeZip(Path.Combine(TestEnvironment.RootPath, "local-drivers.zip"), "", "usb.inf");
 
                 using (var host = new PageHost())
                 {

@@ -20,10 +20,7 @@ namespace VeldaRix.Tests.Pages
             File.WriteAllText(Path.Combine(files, "readme.txt"), "Windows");
             string wim = Path.Combine(folder, "two.wim");
             foreach (string build in new[] { "22000", "18363" })
-            {
-                TestEnvironment.Run(File.Exists(wim) ? "wimappend" : "wimcapture", $"{files} {wim} \"Windows Pro {build}\" " +
-                    $"--image-property WINDOWS/ARCH=12 --image-property WINDOWS/VERSION/MAJOR=10 --image-property WINDOWS/VERSION/BUILD={build}");
-            }
+                TestEnvironment.Capture(files, wim, "Windows Pro " + build, build);
             return wim;
         }
 

@@ -12,7 +12,7 @@ namespace VeldaRix.Tests.Setup
     {
         static readonly byte[] BasicData = new Guid("EBD0A0A2-B9E5-4433-87C0-68B6B72699C7").ToByteArray();
 
-        // A disk "\\.\PhysicalDrive9" in a fresh working directory: GPT header at LBA 1, entries at
+        // A disk "\\.\PhysicalDrive9" of the machine: GPT header at LBA 1, entries at
         // LBA 2, a FAT32 basic-data partition at LBA 40 and an NTFS one at LBA 64, both with hidden
         // sectors 63.
         static byte[] MakeDisk(string ntfsOem)
@@ -36,20 +36,16 @@ namespace VeldaRix.Tests.Setup
 
         static async Task<byte[]> Patch(byte[] image)
         {
-            string oldDirectory = Environment.CurrentDirectory;
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(dir);
+            // A disk of the machine that the tests run in.
             try
             {
-                Environment.CurrentDirectory = dir;
                 File.WriteAllBytes(@"\\.\PhysicalDrive9", image);
                 await FirmwareGptHack.ApplyVbrPatchAsync(new Disk(9, "Disk", "Removable Media", 0));
                 return File.ReadAllBytes(@"\\.\PhysicalDrive9");
             }
             finally
             {
-                Environment.CurrentDirectory = oldDirectory;
-                Directory.Delete(dir, true);
+                File.Delete(@"\\.\PhysicalDrive9");
             }
         }
 

@@ -37,24 +37,8 @@ namespace VeldaRix.Tests.Setup
             return path;
         }
 
-        private static string Output(string fileName, string arguments)
-        {
-            using (Process process = Process.Start(new ProcessStartInfo(fileName, arguments) { UseShellExecute = false, RedirectStandardOutput = true }))
-            {
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                return output;
-            }
-        }
-
         private static string DiskPath(int disk) => Path.Combine(TestEnvironment.MachinePath, @"\\.\PhysicalDrive" + disk);
         private static string PartitionPath(int disk, int partition) => DiskPath(disk) + ".part" + partition;
-
-        private static void Capture(string tree, string wim, string name)
-        {
-            TestEnvironment.Run("wimcapture", $"\"{tree}\" \"{wim}\" \"{name}\" --image-property WINDOWS/ARCH=12 --image-property WINDOWS/VERSION/MAJOR=10 " +
-                "--image-property WINDOWS/VERSION/BUILD=22631 --image-property WINDOWS/EDITIONID=Professional --image-property WINDOWS/LANGUAGES/LANGUAGE=en-US");
-        }
 
         /// <summary>
         /// A WIM of one ARM64 edition, with a recovery image when asked.
@@ -68,9 +52,9 @@ namespace VeldaRix.Tests.Setup
             {
                 Write(tree + "-re", "Windows/System32/winpeshl.ini");
                 Directory.CreateDirectory(Path.Combine(tree, "Windows/System32/Recovery"));
-                Capture(tree + "-re", Path.Combine(tree, "Windows/System32/Recovery/winre.wim"), "Microsoft Windows Recovery Environment");
+                TestEnvironment.Capture(tree + "-re", Path.Combine(tree, "Windows/System32/Recovery/winre.wim"), "Microsoft Windows Recovery Environment");
             }
-            Capture(tree, tree + ".wim", "Windows 11 Pro");
+            TestEnvironment.Capture(tree, tree + ".wim", "Windows 11 Pro");
             return tree + ".wim";
         }
 
@@ -249,7 +233,7 @@ namespace VeldaRix.Tests.Setup
             string bcd = AssertInstalled(installation, 3);
             Assert.Contains("truncatememory=2147483648", bcd);
             Assert.DoesNotContain("recoveryenabled", bcd);
-            Assert.Equal("C12A7328-F81F-11D2-BA4B-00A0C93EC93B", Output("sfdisk", $"--part-type '{DiskPath(1)}' 1").Trim());
+            Assert.Equal("C12A7328-F81F-11D2-BA4B-00A0C93EC93B", TestEnvironment.Run("sfdisk", $"--part-type '{DiskPath(1)}' 1").Trim());
             string recovery = Path.Combine(WorkPath, "recovery-applied");
             TestEnvironment.Run("wimapply", $"'{PartitionPath(1, 3)}/Windows/System32/Recovery/winre.wim' 1 '{recovery}'");
             Assert.Equal(2, Directory.GetFiles(Path.Combine(recovery, "Windows/INF"), "oem*.inf").Length);
@@ -277,7 +261,7 @@ namespace VeldaRix.Tests.Setup
             AssertInstalled(installation, 3);
             // The Windows partition reaches the end of the disk.
             long end = new FileInfo(DiskPath(2)).Length / 512 - 33;
-            Assert.Matches($@"start=\s*296960, size=\s*{end - 296960},", Output("sfdisk", $"-d '{DiskPath(2)}'"));
+            Assert.Matches($@"start=\s*296960, size=\s*{end - 296960},", TestEnvironment.Run("sfdisk", $"-d '{DiskPath(2)}'"));
             // DISM's progress lines, as the apply goes.
             var applying = updates.Where(u => u.Phase.Name == "InstallingWindows" && u.Status == SetupStatus.Progress).Select(u => u.Progress.CurrentOperation).ToList();
             Assert.True(applying.Count > 1 && applying.First() < 100);
@@ -329,7 +313,7 @@ namespace VeldaRix.Tests.Setup
             Assert.Equal(2, attempts);
             Assert.Equal(SetupStatus.Success, updates.Last().Status);
             Assert.Contains("recoveryenabled=no", AssertInstalled(installation, 2));
-            Assert.Matches(@"start=\s*2048, size=\s*262144, type=c, bootable", Output("sfdisk", $"-d '{DiskPath(1)}'"));
+            Assert.Matches(@"start=\s*2048, size=\s*262144, type=c, bootable", TestEnvironment.Run("sfdisk", $"-d '{DiskPath(1)}'"));
         }
 
         [Fact]

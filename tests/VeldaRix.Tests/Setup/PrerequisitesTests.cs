@@ -1,5 +1,4 @@
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Threading.Tasks;
 using VeldaRix.Exceptions;
@@ -53,21 +52,9 @@ namespace VeldaRix.Tests.Setup
             File.Delete(bootConfig.Path);
         }
 
-        /// <summary>
-        /// A zip holding the given files, each containing its own name.
-        /// </summary>
         private static string MakeZip(string name, params string[] files)
         {
-            string source = Path.Combine(TestEnvironment.RootPath, name);
-            foreach (string file in files)
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(source, file)));
-                File.WriteAllText(Path.Combine(source, file), file);
-            }
-            string zip = source + ".zip";
-            ZipFile.CreateFromDirectory(source, zip);
-            Directory.Delete(source, true);
-            return zip;
+            return TestEnvironment.MakeZip(Path.Combine(TestEnvironment.RootPath, name + ".zip"), "", files);
         }
 
         [Fact]
