@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using IniParser;
 using IniParser.Model;
@@ -36,7 +37,7 @@ namespace VeldaRix {
             // A file counts as a language only if its header section has a Name. The file name,
             // without extension, becomes the language code.
             foreach (var file in languagesDir.GetFiles("*.lng")) {
-                IniData fileData        = new FileIniDataParser().ReadFile(file.FullName);
+                IniData fileData        = new FileIniDataParser().ReadFile(file.FullName, Encoding.UTF8);
                 var langSectionData     = fileData[HeaderSection];
                 if (langSectionData["Name"] != null) {
                     string langCode     = Path.GetFileNameWithoutExtension(file.Name);
@@ -58,7 +59,7 @@ namespace VeldaRix {
         public static void SetLanguage(Language lang) {
             // Languages not in the loaded list are ignored, so no event fires for them.
             if (Languages.Contains(lang)) {
-                CurrentLangData     = new FileIniDataParser().ReadFile(Path.Combine(Constants.LanguagePath, lang.Code + ".lng"));
+                CurrentLangData     = new FileIniDataParser().ReadFile(Path.Combine(Constants.LanguagePath, lang.Code + ".lng"), Encoding.UTF8);
                 CurrentLanguage     = lang;
                 LanguageChanged?.Invoke();
             }
@@ -83,7 +84,7 @@ namespace VeldaRix {
         public static void LoadFallbackLanguage() {
             DefaultLang             = Languages.FirstOrDefault(lng => lng.Code == Constants.DefaultLang);
             if (DefaultLang != null) {
-                DefaultLangData     = new FileIniDataParser().ReadFile(Path.Combine(Constants.LanguagePath, DefaultLang.Code + ".lng"));
+                DefaultLangData     = new FileIniDataParser().ReadFile(Path.Combine(Constants.LanguagePath, DefaultLang.Code + ".lng"), Encoding.UTF8);
             } else {
                 throw new Exception(Constants.DefaultLang + " language not found!");
             }

@@ -229,6 +229,8 @@ namespace VeldaRix.Pages
 
             EnableLZXCheck.Enabled = true;
             SaveConfigOnExitCheck.Enabled = true;
+            // The rebuilt controls are unlocked, so a disk needing compression must force them again.
+            PreviousDiskRequiredCompresion = false;
 
             // Defaults are applied first, so any saved value that is missing or fails to read
             // keeps its default.

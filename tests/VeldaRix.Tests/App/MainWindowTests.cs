@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using VeldaRix.FlatUI.Controls;
+using VeldaRix.Pages;
+using VeldaRix.Setup.Prerequisites;
 using VeldaRix.Tests.FlatUI;
 using VeldaRix.Tests.Pages;
 using VeldaRix.Windows;
@@ -13,24 +15,50 @@ namespace VeldaRix.Tests.App
 {
     public class MainWindowTests
     {
-        [Fact]
-        public void StartsOnTheBoardPageAndTranslatesItAtOnce()
+        /// <summary>
+        /// Starts the program's window beside a host that answers its dialogs, and closes it after
+        /// the test, before the next one.
+        /// </summary>
+        internal static void WithMainWindow(Action<MainWindow, PageHost> test)
         {
             UiThread.Run(() =>
             {
-                // A second language whose texts are the English ones marked, so every text can be told.
-                string englishPath = Path.Combine(Constants.LanguagePath, "en-US.lng");
-                string testPath = Path.Combine(Constants.LanguagePath, "xx-XX.lng");
-                File.WriteAllLines(testPath, File.ReadAllLines(englishPath)
-                    .Select(line => line.Contains(" = ") && !line.StartsWith("Name") ? line.Replace(" = ", " = [xx] ") : line)
-                    .Select(line => line.StartsWith("Name") ? "Name = Test" : line));
                 Locale.Languages.Clear();
+                var host = new PageHost();
                 var window = new MainWindow();
                 try
                 {
                     window.Show();
                     Pointer.Pump(300);
+                    test(window, host);
+                }
+                finally
+                {
+                    // Closing closes the pages first: it ends here, before the next test.
+                    window.Close();
+                    host.WaitUntil(() => window.IsDisposed);
+                    host.Dispose();
+                    DISMWrapper.Initialize();
+                    Locale.Languages.Clear();
+                    Locale.LoadLanguages();
+                    Locale.SetLanguage(Locale.Languages.Find(language => language.Code == Constants.DefaultLang));
+                }
+            });
+        }
 
+        [Fact]
+        public void StartsOnTheBoardPageAndTranslatesItAtOnce()
+        {
+            // A second language whose texts are the English ones marked, so every text can be told.
+            string englishPath = Path.Combine(Constants.LanguagePath, "en-US.lng");
+            string testPath = Path.Combine(Constants.LanguagePath, "xx-XX.lng");
+            File.WriteAllLines(testPath, File.ReadAllLines(englishPath)
+                .Select(line => line.Contains(" = ") && !line.StartsWith("Name") ? line.Replace(" = ", " = [xx] ") : line)
+                .Select(line => line.StartsWith("Name") ? "Name = Test" : line));
+            WithMainWindow((window, host) =>
+            {
+                try
+                {
                     var boardPage = PageHost.Find<UIPage>(window, "SelectDevicePage");
                     Assert.True(boardPage.Visible);
                     var nextButton = PageHost.Find<FlatButton>(window, "NextBtn");
@@ -48,17 +76,39 @@ namespace VeldaRix.Tests.App
                 }
                 finally
                 {
-                    // Closing closes the pages first: it ends here, before the next test.
-                    window.Close();
-                    while (!window.IsDisposed)
-                        Pointer.Pump(100);
-                    DISMWrapper.Initialize();
                     File.Delete(testPath);
-                    Locale.Languages.Clear();
-                    Locale.LoadLanguages();
-                    Locale.SetLanguage(Locale.Languages.Find(language => language.Code == Constants.DefaultLang));
                 }
             });
+        }
+
+        [Fact]
+        public void ClosingClosesThePagesAndSavesTheSettings()
+        {
+            SetupConfigurationPage page = null;
+            try
+            {
+                WithMainWindow((window, host) =>
+                {
+                    page = PageHost.Find<SetupConfigurationPage>(window, "SetupConfigurationPage");
+                    page.CurrentInstallation.Device = PageHost.Board;
+                    page.CurrentInstallation.Image = new Image("install.wim", Image.ImageType.WIM);
+                    page.CurrentInstallation.UEFIPackage = SetupConfigurationPageTests.NewUefiPackage();
+                    page.Initialize();
+                    page.NavEnter();
+                    PageHost.Find<FlatCheckBox>(page, "SaveConfigOnExitCheck").Checked = true;
+                    PageHost.Find<FlatNumeric>(page, "MemoryLimitEditor").Value = 1536;
+                });
+                Config.Load();
+
+                Assert.False(page.IsInitialized);
+                Assert.Equal("1", Config.Read("SaveConfigOnExit"));
+                Assert.Equal("1536", Config.Read("MemoryLimit"));
+            }
+            finally
+            {
+                Config.WriteBool("SaveConfigOnExit", false);
+                Config.Save();
+            }
         }
     }
 }

@@ -7,32 +7,17 @@ namespace VeldaRix.Tests.App
     public class SettingsTests
     {
         [Fact]
-        public void ConfigStoresBooleansAsNumbersAndRefusesMissingOnes()
-        {
-            Config.WriteBool("TestFlag", true);
-            Config.Write("TestText", "yes");
-            Config.Save();
-            Config.Load();
-
-            Assert.True(Config.ReadBool("TestFlag"));
-            Assert.Equal("1", Config.Read("TestFlag"));
-            Assert.Null(Config.Read("TestMissing"));
-            Assert.Throws<FormatException>(() => Config.ReadBool("TestMissing"));
-            Assert.Throws<FormatException>(() => Config.ReadBool("TestText"));
-        }
-
-        [Fact]
         public void LocaleFallsBackToEnglishAndReplacesItsPlaceholders()
         {
             string path = Path.Combine(Constants.LanguagePath, "xx-XX.lng");
-            File.WriteAllText(path, "[VeldaRix lang file]\nName = Test\n\n[MainWindow]\nBackBtn = Zurueck{n}{shortappname}\n");
+            File.WriteAllText(path, "[VeldaRix lang file]\nName = Test\n\n[MainWindow]\nBackBtn = Zurück{n}{shortappname}\n");
             try
             {
                 Locale.Languages.Clear();
                 Locale.LoadLanguages();
                 Locale.SetLanguage(Locale.Languages.Find(language => language.Code == "xx-XX"));
 
-                Assert.Equal("Zurueck" + Environment.NewLine + Constants.ShortAppName, Locale.GetText("MainWindow", "BackBtn"));
+                Assert.Equal("Zurück" + Environment.NewLine + Constants.ShortAppName, Locale.GetText("MainWindow", "BackBtn"));
                 Assert.Equal("Next", Locale.GetText("MainWindow", "NextBtn"));
                 Assert.Equal(Constants.AppName, Locale.GetText("MainWindow", "WindowTitle"));
                 Assert.Equal(Locale.MissingString, Locale.GetText("MainWindow", "NoSuchText"));

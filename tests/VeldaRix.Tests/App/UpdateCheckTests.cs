@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using VeldaRix.Tests.FlatUI;
 using Xunit;
 using static VeldaRix.VersionManager;
 
@@ -27,9 +28,26 @@ namespace VeldaRix.Tests.App
             LoadLocalVersion();
         }
 
+        /// <summary>
+        /// The program's own version is a stable one.
+        /// </summary>
         [Theory]
-        [InlineData("1.0.0", (int)ReleaseType.Stable, 0, "1.1.0", "1.2.0-beta.1", "1.1.0")]
-        [InlineData("1.0.0", (int)ReleaseType.Stable, 0, "1.0.0", "1.2.0-beta.1", null)]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheWindowOffersOnlyANewerReleaseWhenItStarts(bool newer)
+        {
+            Publish(newer ? "99.0.0" : GetLocalRawVersionString(), "1.0.0-beta.1");
+            MainWindowTests.WithMainWindow((window, host) =>
+            {
+                DateTime end = DateTime.Now.AddSeconds(5);
+                while (DateTime.Now < end && host.Dialogs.Count == 0)
+                    Pointer.Pump(100);
+
+                Assert.Equal(newer ? new[] { "UpdateNotifyWindow:" } : new string[0], host.Dialogs);
+            });
+        }
+
+        [Theory]
         [InlineData("1.2.0", (int)ReleaseType.Beta, 1, "1.1.0", "1.2.0-beta.2", "1.2.0-beta.2")]
         [InlineData("1.2.0", (int)ReleaseType.Alpha, 3, "1.1.0", "1.2.0-beta.1", "1.2.0-beta.1")]
         [InlineData("1.2.0", (int)ReleaseType.Beta, 2, "1.1.0", "1.2.0-beta.2", null)]

@@ -8,28 +8,36 @@ namespace VeldaRix.Tests.Pages
 {
     public class SetupConfigurationPageTests
     {
-        static PageHost NewHost()
+        internal static UEFIPackage NewUefiPackage()
         {
             string uefi = Path.Combine(TestEnvironment.RootPath, "config-uefi");
             Directory.CreateDirectory(uefi);
             File.WriteAllText(Path.Combine(uefi, BootConfig.RequiredFilename), "arm_64bit=1\n");
+            return new UEFIPackage(uefi, uefi);
+        }
+
+        static PageHost NewHost()
+        {
             var host = new PageHost();
-            host.Installation.UEFIPackage = new UEFIPackage(uefi, uefi);
+            host.Installation.UEFIPackage = NewUefiPackage();
             host.Installation.Image = new Image("install.wim", Image.ImageType.WIM);
             return host;
         }
 
         [Fact]
-        public void AnFfuFixesSchemeAndDeployerAndADiskNeedingCompressionForcesWimlibWithLzx()
+        public void AnFfuFixesSchemeAndDeployerAndADiskNeedingCompressionForcesWimlibWithLzxAgainAfterIt()
         {
             UiThread.Run(() =>
             {
                 using (var host = NewHost())
                 {
+                    host.Installation.CompressionRequired = true;
+                    var page = host.Enter(new SetupConfigurationPage());
+                    page.NavLeave();
                     host.Installation.Image = new Image("windows.ffu", Image.ImageType.FFU);
                     host.Installation.ImageEdition = new FfuImageEdition(1, "Windows", ImageEdition.Architecture.ARM64, 10, 0, 22631, 0,
                         FfuMetadata.Parse("VeldaRix-FFU MBR Compact"));
-                    var page = host.Enter(new SetupConfigurationPage());
+                    host.Enter(page);
                     var options = host.Installation.InstallOptions;
                     Assert.Equal(PartitionScheme.MBR, options.PartitionScheme);
                     Assert.Equal(ImageDeployer.DismFfuProvider, options.ImageDeployer);
@@ -40,7 +48,6 @@ namespace VeldaRix.Tests.Pages
 
                     page.NavLeave();
                     host.Installation.Image = new Image("install.wim", Image.ImageType.WIM);
-                    host.Installation.CompressionRequired = true;
                     host.Enter(page);
                     Assert.Equal(PartitionScheme.GPT, options.PartitionScheme);
                     Assert.Equal(ImageDeployer.wimlib, options.ImageDeployer);
