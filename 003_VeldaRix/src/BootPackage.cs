@@ -81,7 +81,8 @@ namespace VeldaRix
                 Log.Info("Downloading the boot package from server...");
                 try
                 {
-                    new WebClient().DownloadFile(Path.Combine(BootPkgAddress, "rpiutils.zip"), Path.Combine(Constants.ResBootPackagePath, "rpiutils.zip"));
+                    using (WebClient webClient = new WebClient())
+                        webClient.DownloadFile(Path.Combine(BootPkgAddress, "rpiutils.zip"), Path.Combine(Constants.ResBootPackagePath, "rpiutils.zip"));
                     ZipFile.ExtractToDirectory(Path.Combine(Constants.ResBootPackagePath, "rpiutils.zip"), Constants.ResBootPackagePath);
                     Log.Info("The boot package has been downloaded!");
                 }

@@ -172,9 +172,11 @@ namespace VeldaRix {
                 DrawToBitmap(taskOverlayImg, containerRect);
 
                 var blur    = new GaussianBlur(taskOverlayImg);
+                var snapshot = taskOverlayImg;
                 // The blur radius is scaled with DPI, so at 150% scaling the logical 10 becomes 15
                 // device pixels.
                 taskOverlayImg  = blur.Process(LogicalToDeviceUnits(10));
+                snapshot.Dispose();
                 using (var gfx = Graphics.FromImage(taskOverlayImg)) {
                     // An alpha of 50 out of 255 tints the blurred image lightly with the page
                     // background colour.
@@ -189,6 +191,7 @@ namespace VeldaRix {
             // one subscription.
             taskOverlay.Paint      += OnPaintTaskOverlay;
             taskOverlay.Dock        = DockStyle.Fill;
+            taskOverlay.BackgroundImage?.Dispose();
             taskOverlay.BackgroundImage = taskOverlayImg;
 
             taskOverlayProgressBar.Parent               = taskOverlay;

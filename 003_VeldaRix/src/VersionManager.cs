@@ -67,7 +67,8 @@ namespace VeldaRix {
                             // gives an update, because the Prerelease value 3 is less than 4.
                             if (LocalVersion.Base == prereleaseVersion.Base) {
                                 if (LocalVersion.ReleaseType < prereleaseVersion.ReleaseType ||
-                                    LocalVersion.Prerelease < prereleaseVersion.Prerelease) {
+                                    (LocalVersion.ReleaseType == prereleaseVersion.ReleaseType &&
+                                     LocalVersion.Prerelease < prereleaseVersion.Prerelease)) {
                                     updateAvailable = true;
                                     usedUpdData     = updPrereleaseDownloadedData;
                                 }

@@ -151,7 +151,8 @@ namespace VeldaRix.FlatUI.Controls
 
             e.DrawBackground();
             if ((e.State & DrawItemState.Selected) == DrawItemState.Selected)
-                e.Graphics.FillRectangle(new SolidBrush(SelectedColor), e.Bounds);
+                using (SolidBrush brush = new SolidBrush(SelectedColor))
+                    e.Graphics.FillRectangle(brush, e.Bounds);
 
             // Measures.
             int leftPadding = (int)(e.Bounds.Height * 0.1);

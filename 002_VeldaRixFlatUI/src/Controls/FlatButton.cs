@@ -28,13 +28,16 @@ namespace VeldaRix.FlatUI.Controls
             // Draw text.
             if (UseCompatibleTextRendering)
             {
-                StringFormat format = new StringFormat
+                using (StringFormat format = new StringFormat
                 {
                     Alignment = StringAlignment.Center,
                     LineAlignment = StringAlignment.Center,
                     Trimming = StringTrimming.EllipsisCharacter,                    
-                };
-                e.Graphics.DrawString(Text, Font, new SolidBrush(TextColor), ClientRectangle, format);
+                })
+                using (SolidBrush brush = new SolidBrush(TextColor))
+                {
+                    e.Graphics.DrawString(Text, Font, brush, ClientRectangle, format);
+                }
             }
             else
             {

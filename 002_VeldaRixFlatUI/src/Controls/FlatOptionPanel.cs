@@ -76,10 +76,11 @@ namespace VeldaRix.FlatUI.Controls
         {
             base.OnControlRemoved(e);
 
-            // Clearing the target leaves the existing subscriptions still pointing at the removed
-            // control.
+            // The subscriptions pointing at the removed control are taken off before the target is
+            // cleared.
             if (e.Control == _OptionControl)
             {
+                SubscribeControlToMouseEvents(this, false);
                 _OptionControl = null;
             }
         }
@@ -93,9 +94,10 @@ namespace VeldaRix.FlatUI.Controls
         }
 
         /// <summary>
-        /// Forwards the mouse events of the control and its children to the option control.
+        /// Forwards the mouse events of the control and its children to the option control, or only
+        /// stops forwarding them when subscribe is false.
         /// </summary>
-        private void SubscribeControlToMouseEvents(Control ctl)
+        private void SubscribeControlToMouseEvents(Control ctl, bool subscribe = true)
         {
             // No options radio button or checkbox?
             if (_OptionControl == null || ctl == _OptionControl)
@@ -110,6 +112,13 @@ namespace VeldaRix.FlatUI.Controls
             ctl.MouseLeave -= _OptionControl.PerformMouseLeave;
             ctl.Click -= _OptionControl.PerformClick;
             ctl.ControlAdded -= OnChildContainerChanged;
+
+            if (!subscribe)
+            {
+                foreach (Control child in ctl.Controls)
+                    SubscribeControlToMouseEvents(child, false);
+                return;
+            }
 
             ctl.MouseUp += _OptionControl.PerformMouseUp;
             ctl.MouseDown += _OptionControl.PerformMouseDown;

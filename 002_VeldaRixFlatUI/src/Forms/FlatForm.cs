@@ -135,8 +135,11 @@ namespace VeldaRix.FlatUI.Forms
             }
 
             // Draw background.
-            e.Graphics.FillRectangle(new SolidBrush(BaseColor), ClientRectangle);
-            e.Graphics.FillRectangle(new SolidBrush(TitlebarColor), headerRectangle);
+            using (SolidBrush baseBrush = new SolidBrush(BaseColor), titlebarBrush = new SolidBrush(TitlebarColor))
+            {
+                e.Graphics.FillRectangle(baseBrush, ClientRectangle);
+                e.Graphics.FillRectangle(titlebarBrush, headerRectangle);
+            }
 
             // Title
             int left, textLeft;
@@ -162,7 +165,7 @@ namespace VeldaRix.FlatUI.Forms
 
         protected override void OnShown(EventArgs e)
         {
-            
+            base.OnShown(e);
         }
 
         protected override void OnVisibleChanged(EventArgs e)

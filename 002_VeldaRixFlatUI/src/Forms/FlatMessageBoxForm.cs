@@ -138,10 +138,10 @@ namespace VeldaRix.FlatUI.Forms
 
             var screen = Screen.FromControl(this);
             // Zero means an automatic width of 40% of the working area, using integer division.
-            // For example, 1366 * 4 / 10 = 546, which is then scaled to device units.
-            var maxWindowWidthInDevice = LogicalToDeviceUnits(screen.WorkingArea.Width * 4 / 10);
-            // The automatic height is the full working-area height, which is not scaled. Explicit
-            // style values are treated as logical units and scaled.
+            // For example, 1366 * 4 / 10 = 546. The working area is already in device units.
+            var maxWindowWidthInDevice = screen.WorkingArea.Width * 4 / 10;
+            // The automatic height is the full working-area height, which is not scaled either.
+            // Explicit style values are treated as logical units and scaled.
             var maxWindowHeightInDevice = screen.WorkingArea.Height;
 
             var maxWidth = MessageBoxStyle.MaxWindowWidth == 0 

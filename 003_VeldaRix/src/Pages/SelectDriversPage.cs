@@ -167,7 +167,8 @@ namespace VeldaRix.Pages
                     // A folder path is used as both source and destination. No extraction,
                     // verification or license dialogs run for it, and ShowOnAutoSelection hides
                     // the page.
-                    CurrentInstallation.DriversPackage = new DriversPackage(ConfigDriversPath, ConfigDriversPath);
+                    CurrentInstallation.DriversPackage = localDriversPackage = new DriversPackage(ConfigDriversPath, ConfigDriversPath);
+                    PathToDriversTextBox.Text = ConfigDriversPath;
 
                     // this must be set so that any configChanged events
                     // actually update the page status
@@ -475,13 +476,15 @@ namespace VeldaRix.Pages
                 return;
             }
 
-            OpenFileDialog wimOfd = new OpenFileDialog();
-            wimOfd.Title = "Open drivers ZIP archive";
-            wimOfd.Filter = "WoA Drivers archive|*" + Package.FileExtension;
-
-            if (wimOfd.ShowDialog() == DialogResult.OK)
+            using (OpenFileDialog wimOfd = new OpenFileDialog())
             {
-                await LoadDriversPackageFromFile(wimOfd.FileName);
+                wimOfd.Title = "Open drivers ZIP archive";
+                wimOfd.Filter = "WoA Drivers archive|*" + Package.FileExtension;
+
+                if (wimOfd.ShowDialog() == DialogResult.OK)
+                {
+                    await LoadDriversPackageFromFile(wimOfd.FileName);
+                }
             }
         }
 
@@ -503,8 +506,8 @@ namespace VeldaRix.Pages
         private void LocalDrvPkgRadioBtn_CheckedChanged(object sender, EventArgs e)
         {
             // The text box is filled only after a file passed verification and license acceptance,
-            // and it is cleared when a new load starts. A non-empty value therefore means
-            // localDriversPackage is the last validated package.
+            // or with the DriversPath folder, and it is cleared when a new load starts. A non-empty
+            // value therefore means localDriversPackage is the last validated package.
             if (PathToDriversTextBox.Text != string.Empty && LocalDrvPkgRadioBtn.Checked)
             {
                 Log.Info("Drivers package source: local");

@@ -235,6 +235,8 @@ namespace VeldaRix.Pages
             // Defaults are applied first, so any saved value that is missing or fails to read
             // keeps its default.
             LoadDefaultSettings();
+            // The editor now holds the default boot config, so the next NavEnter loads it again.
+            PreviousDevice = null;
 
             bool isSaveConfigOnExit = false;
             // A missing or unreadable key is treated as false.

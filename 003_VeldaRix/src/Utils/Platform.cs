@@ -9,9 +9,9 @@ namespace VeldaRix.Utils
     static class Platform
     {
         /// <summary>
-        /// The folder of the system tools (bcdboot, bcdedit) as this process sees it. A 32-bit
-        /// process on 64-bit Windows is redirected from System32 to SysWOW64, which has no such
-        /// tools, so it goes through Sysnative.
+        /// The folder of the native system tools (bcdboot, bcdedit, diskpart, DISM) as this process
+        /// sees it. A 32-bit process on 64-bit Windows is redirected from System32 to SysWOW64,
+        /// which has no such tools or only 32-bit ones, so it goes through Sysnative.
         /// </summary>
         public static string GetSysFolderPath()
         {

@@ -4,6 +4,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using NLog;
 using VeldaRix.Setup.Prerequisites;
+using VeldaRix.Utils;
 
 namespace VeldaRix.Wrappers {
     class DISMCmdWrapper {
@@ -21,8 +22,8 @@ namespace VeldaRix.Wrappers {
             if (DISMWrapper.IsLoadedFromCustomPath && File.Exists(Path.Combine(DISM_Path, "dism.exe"))) {
                 FinalPath       = Path.Combine(DISM_Path, "dism.exe");
             } else if (Environment.Is64BitOperatingSystem) {
-                // On a 64-bit OS the SysWOW64 folder is chosen.
-                FinalPath       = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "SysWOW64", "dism.exe");
+                // On a 64-bit OS the native copy is chosen, through Sysnative for a 32-bit process.
+                FinalPath       = Path.Combine(Platform.GetSysFolderPath(), "dism.exe");
             } else {
                 FinalPath       = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "System32", "dism.exe");
             }

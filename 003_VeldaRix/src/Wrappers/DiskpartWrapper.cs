@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
 using VeldaRix.Setup.Prerequisites;
+using VeldaRix.Utils;
 
 namespace VeldaRix.Wrappers
 {
@@ -20,8 +21,9 @@ namespace VeldaRix.Wrappers
             string Diskpartfilename = string.Empty;
             if (Environment.Is64BitOperatingSystem)
             {
-                // On a 64-bit OS this picks the copy under SysWOW64, and under System32 otherwise.
-                Diskpartfilename = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "SysWOW64", "diskpart.exe");
+                // On a 64-bit OS this picks the native copy, through Sysnative for a 32-bit
+                // process, and the one under System32 otherwise.
+                Diskpartfilename = Path.Combine(Platform.GetSysFolderPath(), "diskpart.exe");
             }
             else
             {

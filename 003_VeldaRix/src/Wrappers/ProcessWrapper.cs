@@ -95,9 +95,9 @@ namespace VeldaRix.Wrappers
 
         public Task<ProcessOutput> Execute()
         {
-            // Arguments set means a plain launch; otherwise the Commands array is written to
+            // Without Commands this is a plain launch; otherwise the Commands array is written to
             // standard input.
-            if (Arguments != null)
+            if (Commands == null)
                 return ExecuteAsync();
             else
                 return ExecuteCommandsAsync();
@@ -132,12 +132,11 @@ namespace VeldaRix.Wrappers
                 Log.Debug("Launch {0} with the following arguments: {1}", processName, Arguments);
 
                 process.Start();
-                // Both pipes are read only after exit, so a child that fills a pipe buffer before
-                // exiting can block here.
-                process.WaitForExit();
-
+                // Both pipes are drained while the child runs, so a full pipe cannot stop it.
+                Task<string> stderrTask = process.StandardError.ReadToEndAsync();
                 string stdout = process.StandardOutput.ReadToEnd();
-                string stderr = process.StandardError.ReadToEnd();
+                string stderr = stderrTask.Result;
+                process.WaitForExit();
 
                 LogOutput(processName, process.ExitCode, stdout, stderr);
 
@@ -203,17 +202,19 @@ namespace VeldaRix.Wrappers
 
                 process.Start();
 
+                // Both pipes are drained while the commands are written and the child runs.
+                Task<string> stdoutTask = process.StandardOutput.ReadToEndAsync();
+                Task<string> stderrTask = process.StandardError.ReadToEndAsync();
                 foreach (string command in Commands)
                 {
-                    // Standard input is never closed, so the child has to end on its own, e.g.
-                    // through an exit command in Commands.
                     process.StandardInput.WriteLine(command);
                 }
+                // Closing standard input lets a child that reads it to the end finish.
+                process.StandardInput.Close();
 
+                string stdout = stdoutTask.Result;
+                string stderr = stderrTask.Result;
                 process.WaitForExit();
-
-                string stdout = process.StandardOutput.ReadToEnd();
-                string stderr = process.StandardError.ReadToEnd();
                 LogOutput(processName, process.ExitCode, stdout, stderr);
 
                 if (ThrowExceptionOnNonZeroExitCode && process.ExitCode != 0)

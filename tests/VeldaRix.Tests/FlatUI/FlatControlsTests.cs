@@ -75,10 +75,12 @@ namespace VeldaRix.Tests.FlatUI
                     onClick.Invoke(max, new object[] { EventArgs.Empty });
                     Assert.Equal(FormWindowState.Normal, form.WindowState);
 
-                    bool closed = false;
+                    bool shown = false, closed = false;
+                    form.Shown += (s, e) => shown = true;
                     form.FormClosed += (s, e) => closed = true;
                     form.Show();
                     Pointer.Pump(300);
+                    Assert.True(shown);
                     Pointer.Click(Pointer.Descendants(form).OfType<FlatClose>().Single());
                     Assert.True(closed);
                 }

@@ -108,6 +108,9 @@ namespace VeldaRix.Tests.Pages
                         Assert.False(page.ShowOnAutoSelection);
                         host.Enter(page);
                         Assert.Equal(TestEnvironment.RootPath, host.Installation.DriversPackage.ExtractedPath);
+                        // Shown when the wizard comes to it again: the folder stands as the local package.
+                        Assert.Equal(UIStatus.Success, page.Status);
+                        Assert.Equal(TestEnvironment.RootPath, PageHost.Find<FlatTextBox>(page, "PathToDriversTextBox").Text);
                     }
                 }
                 finally

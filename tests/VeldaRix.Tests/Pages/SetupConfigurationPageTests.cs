@@ -1,7 +1,9 @@
 using System.IO;
+using System.Windows.Forms;
 using VeldaRix.FlatUI.Controls;
 using VeldaRix.Pages;
 using VeldaRix.Setup.Prerequisites;
+using VeldaRix.Tests.FlatUI;
 using Xunit;
 
 namespace VeldaRix.Tests.Pages
@@ -33,6 +35,10 @@ namespace VeldaRix.Tests.Pages
                 {
                     host.Installation.CompressionRequired = true;
                     var page = host.Enter(new SetupConfigurationPage());
+                    // A boot config edited to be remembered on exit.
+                    PageHost.Find<FlatCheckBox>(page, "SaveConfigOnExitCheck").Checked = true;
+                    var editor = PageHost.Find<RichTextBox>(page, "RPiConfigEditor");
+                    editor.Text = "gpu_mem=64";
                     page.NavLeave();
                     host.Installation.Image = new Image("windows.ffu", Image.ImageType.FFU);
                     host.Installation.ImageEdition = new FfuImageEdition(1, "Windows", ImageEdition.Architecture.ARM64, 10, 0, 22631, 0,
@@ -47,8 +53,10 @@ namespace VeldaRix.Tests.Pages
                     Assert.Empty(host.Dialogs);
 
                     page.NavLeave();
+                    Pointer.Pump(300);
                     host.Installation.Image = new Image("install.wim", Image.ImageType.WIM);
                     host.Enter(page);
+                    Assert.Equal("gpu_mem=64", editor.Text);
                     Assert.Equal(PartitionScheme.GPT, options.PartitionScheme);
                     Assert.Equal(ImageDeployer.wimlib, options.ImageDeployer);
                     Assert.True(options.UseLZXCompression);

@@ -346,5 +346,19 @@ namespace VeldaRix.Tests.Setup
                 PumpUntil(() => applies() > appliesBefore);
             });
         }
+
+        [Fact]
+        public void AToolThatWritesMuchOrReadsItsInputToTheEndIsNotWaitedForForever()
+        {
+            // More than a pipe holds, on both streams.
+            Task<ProcessOutput> writer = new ProcessWrapper("python3", "-c \"import sys; sys.stdout.write('o' * 200000); sys.stderr.write('e' * 200000)\"").Execute();
+            Task<ProcessOutput> reader = new ProcessWrapper("cat", new[] { "select disk 1", "exit" }).Execute();
+
+            Assert.True(writer.Wait(20000));
+            Assert.Equal(200000, writer.Result.StandardOutput.Length);
+            Assert.Equal(200000, writer.Result.StandardError.Length);
+            Assert.True(reader.Wait(20000));
+            Assert.Equal("select disk 1\nexit\n", reader.Result.StandardOutput);
+        }
     }
 }
