@@ -180,7 +180,9 @@ namespace VeldaRix {
                 using (var gfx = Graphics.FromImage(taskOverlayImg)) {
                     // An alpha of 50 out of 255 tints the blurred image lightly with the page
                     // background colour.
-                    gfx.FillRectangle(new SolidBrush(Color.FromArgb(50, BackColor)), containerRect);
+                    using (var tint = new SolidBrush(Color.FromArgb(50, BackColor))) {
+                        gfx.FillRectangle(tint, containerRect);
+                    }
                 }
             } catch {
                 taskOverlayImg  = null;
