@@ -9,7 +9,7 @@ set -euo pipefail
 repo="$(cd "$(dirname "$0")/.." && pwd)"
 home="${VELDARIX_HOME:-$HOME/veldarix}"
 port="${VELDARIX_PORT:-8123}"
-exe="$repo/003_VeldaRix/bin/Debug/net48/VeldaRix.exe"
+exe="$repo/VeldaRix/bin/Debug/net48/VeldaRix.exe"
 
 [ -f "$exe" ] || dotnet build "$repo/VeldaRix.slnx" -nologo -v q
 bash "$repo/stubs/machine.sh" "$home/machine"
