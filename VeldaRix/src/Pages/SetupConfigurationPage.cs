@@ -19,7 +19,7 @@ namespace VeldaRix.Pages
     {
         private static readonly string ModifiedBootConfigFilename = "_veldarix_boot_config.txt";
         private bool IsPreviousImageFfu;
-        private bool PreviousDiskRequiredCompresion;
+        private bool PreviousDiskRequiredCompression;
         private Device PreviousDevice;
         private bool configEditorWarnConfirmed;
         private bool mbrPartSchemeWarnConfirmed;
@@ -230,7 +230,7 @@ namespace VeldaRix.Pages
             EnableLZXCheck.Enabled = true;
             SaveConfigOnExitCheck.Enabled = true;
             // The rebuilt controls are unlocked, so a disk needing compression must force them again.
-            PreviousDiskRequiredCompresion = false;
+            PreviousDiskRequiredCompression = false;
 
             // Defaults are applied first, so any saved value that is missing or fails to read
             // keeps its default.
@@ -373,7 +373,7 @@ namespace VeldaRix.Pages
 
                 if (CurrentInstallation.CompressionRequired)
                 {
-                    if (!PreviousDiskRequiredCompresion)
+                    if (!PreviousDiskRequiredCompression)
                     {
                         // The order matters here: switch to wimlib first, so the selection handler
                         // leaves the LZX box visible and checked, then lock both controls.
@@ -381,13 +381,13 @@ namespace VeldaRix.Pages
                         SelectImgInstallerCombo.Enabled = false;
                         EnableLZXCheck.Checked = true;
                         EnableLZXCheck.Enabled = false;
-                        PreviousDiskRequiredCompresion = true;
+                        PreviousDiskRequiredCompression = true;
                     }
                 }
-                else if (PreviousDiskRequiredCompresion)
+                else if (PreviousDiskRequiredCompression)
                 {
                     SetUIVars();
-                    PreviousDiskRequiredCompresion = false;
+                    PreviousDiskRequiredCompression = false;
                 }
             }
 

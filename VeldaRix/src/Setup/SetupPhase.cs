@@ -10,12 +10,12 @@ namespace VeldaRix.Setup
         /// <summary>
         /// True for phases that can take a long time, such as applying the image.
         /// </summary>
-        public bool IsLenghty { get; }
+        public bool IsLengthy { get; }
 
-        public SetupPhase(string name, bool isLenghty)
+        public SetupPhase(string name, bool isLengthy)
         {
             Name = name;
-            IsLenghty = isLenghty;
+            IsLengthy = isLengthy;
         }
     }
 }

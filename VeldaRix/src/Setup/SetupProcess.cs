@@ -51,11 +51,11 @@ namespace VeldaRix.Setup
         /// Every status change goes through here, so the stored phase and progress always match the
         /// last event raised. Without a subscriber the state is still updated.
         /// </summary>
-        private void SetSetupStatus(SetupStatus status, string phaseName, uint progressTotal, uint progressCurrentOperation, bool phaseIsLenghty=false)
+        private void SetSetupStatus(SetupStatus status, string phaseName, uint progressTotal, uint progressCurrentOperation, bool phaseIsLengthy=false)
         {
             var eventArgs = new SetupStatusUpdateEventArgs();
             eventArgs.Status = status;
-            eventArgs.Phase = new SetupPhase(phaseName, phaseIsLenghty);
+            eventArgs.Phase = new SetupPhase(phaseName, phaseIsLengthy);
             eventArgs.Progress = new SetupProgressInfo(progressTotal, progressCurrentOperation);
 
             currentPhase = eventArgs.Phase;
@@ -68,9 +68,9 @@ namespace VeldaRix.Setup
         /// Changing phase resets the current-operation progress to 0; the total is the overall
         /// percentage at which the phase starts.
         /// </summary>
-        private void SetPhase(string name, uint progressTotal, bool isLenghty=false)
+        private void SetPhase(string name, uint progressTotal, bool isLengthy=false)
         {
-            SetSetupStatus(SetupStatus.ChangePhase, name, progressTotal, 0, isLenghty);
+            SetSetupStatus(SetupStatus.ChangePhase, name, progressTotal, 0, isLengthy);
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace VeldaRix.Setup
         /// </summary>
         private void SetCurrentProgress(uint progressTotal, uint progressCurrentOperation)
         {
-            SetSetupStatus(SetupStatus.Progress, currentPhase.Name, progressTotal, progressCurrentOperation, currentPhase.IsLenghty);
+            SetSetupStatus(SetupStatus.Progress, currentPhase.Name, progressTotal, progressCurrentOperation, currentPhase.IsLengthy);
         }
 
         private void SetStatusSuccess()
