@@ -86,24 +86,24 @@ namespace VeldaRix.FlatUI.Controls
             using (SolidBrush brush = new SolidBrush(ButtonSymbolColor))
                 g.FillPolygon(brush, new[] { new Point(cx - a, cy - a / 2), new Point(cx + a, cy - a / 2), new Point(cx, cy + a / 2 + 1) });
 
-            string s;
+            string shownText;
             Color color;
             if (Items.Count == 0)
             {
-                s = TextEmptyList;
+                shownText = TextEmptyList;
                 color = TextEmptyListColor;
             }
             else if (SelectedIndex < 0)
             {
-                s = TextNoItemSelected;
+                shownText = TextNoItemSelected;
                 color = TextNoItemSelectedColor;
             }
             else
             {
-                s = GetItemText(SelectedItem);
+                shownText = GetItemText(SelectedItem);
                 color = Enabled ? TextColor : Color.Gray;
             }
-            TextRenderer.DrawText(g, s, Font, text, color,
+            TextRenderer.DrawText(g, shownText, Font, text, color,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
         }
     }

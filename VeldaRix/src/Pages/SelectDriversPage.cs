@@ -476,14 +476,14 @@ namespace VeldaRix.Pages
                 return;
             }
 
-            using (OpenFileDialog wimOfd = new OpenFileDialog())
+            using (OpenFileDialog driversOfd = new OpenFileDialog())
             {
-                wimOfd.Title = "Open drivers ZIP archive";
-                wimOfd.Filter = "WoA Drivers archive|*" + Package.FileExtension;
+                driversOfd.Title = "Open drivers ZIP archive";
+                driversOfd.Filter = "WoA Drivers archive|*" + Package.FileExtension;
 
-                if (wimOfd.ShowDialog() == DialogResult.OK)
+                if (driversOfd.ShowDialog() == DialogResult.OK)
                 {
-                    await LoadDriversPackageFromFile(wimOfd.FileName);
+                    await LoadDriversPackageFromFile(driversOfd.FileName);
                 }
             }
         }

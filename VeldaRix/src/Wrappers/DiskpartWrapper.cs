@@ -100,10 +100,10 @@ namespace VeldaRix.Wrappers
         /// </summary>
         private static bool MsrPartitionExists(string diskpartOutput)
         {
-            string[] commands = new string[] { "###", "-------", "15 MB", "17 KB" };
-            foreach (string command in commands)
+            string[] markers = new string[] { "###", "-------", "15 MB", "17 KB" };
+            foreach (string marker in markers)
             {
-                if (diskpartOutput.Contains(command))
+                if (diskpartOutput.Contains(marker))
                 {
                     return true;
                 }

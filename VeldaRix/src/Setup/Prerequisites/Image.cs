@@ -113,18 +113,18 @@ namespace VeldaRix.Setup.Prerequisites
             {
                 Log.Info("Mounting the ISO image...");
                 
-                using (var PowerShell = System.Management.Automation.PowerShell.Create())
+                using (var powerShell = System.Management.Automation.PowerShell.Create())
                 {
                     // Mount the disk image
-                    var cmd = PowerShell.AddCommand("Mount-DiskImage");
+                    var cmd = powerShell.AddCommand("Mount-DiskImage");
                     cmd.AddParameter("ImagePath", InitialPath);
                     // Invoked on its own so the image is attached before it is queried below.
                     cmd.Invoke();
 
                     // Retrieve the disk image, then volume associated with it to find the drive letter to
                     // fetch the Windows image file path from.
-                    PowerShell.Commands.Clear();
-                    var pipeline = PowerShell.Runspace.CreatePipeline();
+                    powerShell.Commands.Clear();
+                    var pipeline = powerShell.Runspace.CreatePipeline();
 
                     // Get-DiskImage piped into Get-Volume returns the volume the mounted image
                     // exposes.
@@ -157,12 +157,12 @@ namespace VeldaRix.Setup.Prerequisites
             {
                 Log.Info("Unmounting the ISO image...");
 
-                using (var PowerShell = System.Management.Automation.PowerShell.Create())
+                using (var powerShell = System.Management.Automation.PowerShell.Create())
                 {
                     // Unmount the disk image
-                    PowerShell.AddCommand("Dismount-DiskImage").AddParameter("ImagePath", InitialPath);
-                    PowerShell.Invoke();
-                    PowerShell.Commands.Clear();
+                    powerShell.AddCommand("Dismount-DiskImage").AddParameter("ImagePath", InitialPath);
+                    powerShell.Invoke();
+                    powerShell.Commands.Clear();
                 }
 
                 // Cleared so the old mount root is not used after dismounting.
