@@ -1,6 +1,4 @@
 using System;
-using VeldaRix.Setup.Prerequisites;
-using Text = System.String;
 
 namespace VeldaRix {
     /// <summary>
@@ -8,6 +6,6 @@ namespace VeldaRix {
     /// </summary>
     public class UIStatusChangedEventArgs : EventArgs {
         public UIStatus Status { get; set; }
-        public Text     Text   { get; set; }
+        public string   Text   { get; set; }
     }
 }

@@ -110,8 +110,7 @@ namespace VeldaRix {
         private static IniData GetLatestVerData(string latestVerUrl) {
             WebClient webClient = new WebClient();
             string contents     = webClient.DownloadString(latestVerUrl);
-            var iniData         = new IniDataParser().Parse(contents);
-            return iniData;
+            return new IniDataParser().Parse(contents);
         }
 
         private static string GetLatestVerRawVersion(IniData data) {

@@ -44,7 +44,7 @@ namespace VeldaRix.FlatUI.Forms
                 // shows that window's title rather than the form's design name.
                 Form ownerForm = (owner as Control)?.FindForm();
                 form.Text = ownerForm?.Text ?? string.Empty;
-                form.ShowDialog((IWin32Window)ownerForm ?? owner);
+                form.ShowDialog(ownerForm ?? owner);
                 return new FlatMessageBoxResult(form.DialogResult, form.CheckBoxValue);
             }
         }

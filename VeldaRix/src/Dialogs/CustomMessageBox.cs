@@ -79,7 +79,7 @@ namespace VeldaRix.Dialogs
             var previousResult = GetSavedState();
 
             // Silently return the dialog result when the user has chosen not to show the dialog again
-            if (ShowCheckBox && previousResult.CheckBoxValue == true)
+            if (ShowCheckBox && previousResult.CheckBoxValue)
             {
                 // A dialog is skipped only when it shows the checkbox and the saved state says not
                 // to show it again.

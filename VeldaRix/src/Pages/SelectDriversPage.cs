@@ -236,8 +236,8 @@ namespace VeldaRix.Pages
                         var msgResult = new CustomMessageBox()
                         {
                             Type = FlatMessageBoxType.WarningCancel,
-                            HeadingText = Locale.GetText(this, $"MessageBox.LicenseNotAccepted.Heading"),
-                            MessageText = Locale.GetText(this, $"MessageBox.LicenseNotAccepted.Message"),
+                            HeadingText = Locale.GetText(this, "MessageBox.LicenseNotAccepted.Heading"),
+                            MessageText = Locale.GetText(this, "MessageBox.LicenseNotAccepted.Message"),
                             Buttons = MessageBoxButtons.OKCancel
                         }.Show(this);
 
@@ -327,7 +327,7 @@ namespace VeldaRix.Pages
                 const string licenseOkFile = "licenseok";
                 // The marker lives inside the extracted folder. A fresh download or update that
                 // replaces that folder therefore drops the marker and asks for the licenses again.
-                string licenseOkFilePath = (Path.Combine(remoteDriversPackage.ExtractedPath, licenseOkFile));
+                string licenseOkFilePath = Path.Combine(remoteDriversPackage.ExtractedPath, licenseOkFile);
 
                 // licensek file does not exist, meaning downloaded file is new.
                 if (!File.Exists(licenseOkFilePath))

@@ -401,7 +401,7 @@ namespace VeldaRix.Pages
 
             // A true SkipConfigurationPage value skips the page only once. After it is cleared,
             // AutoSelection follows WizardBasicMode.
-            if (ConfigSkipConfigurationPage != null && ConfigSkipConfigurationPage == true)
+            if (ConfigSkipConfigurationPage == true)
             {
                 ConfigSkipConfigurationPage = null;
             }

@@ -693,7 +693,7 @@ namespace VeldaRix.Setup
             process.EnvironmentVariables["VELDARIX_DISK_SIZE"] = CurrentInstallation.Disk.Size.ToString();
             process.EnvironmentVariables["VELDARIX_DISK_BOOTPARTITION"] = CurrentInstallation.Disk.BootPartitionLetter + ":";
             process.EnvironmentVariables["VELDARIX_DISK_WINDOWSPARTITION"] = CurrentInstallation.Disk.WindowsPartitionLetter + ":";
-            process.EnvironmentVariables["VELDARIX_DEVICE_TYPE"] = CurrentInstallation.Device.DisplayShortName.ToString();
+            process.EnvironmentVariables["VELDARIX_DEVICE_TYPE"] = CurrentInstallation.Device.DisplayShortName;
             process.EnvironmentVariables["VELDARIX_IMAGE_NAME"] = CurrentInstallation.ImageEdition.Name;
             process.EnvironmentVariables["VELDARIX_IMAGE_ARCH"] = CurrentInstallation.ImageEdition.Arch.ToString();
             process.EnvironmentVariables["VELDARIX_IMAGE_BUILDNUMBER"] = CurrentInstallation.ImageEdition.BuildNumber.ToString();
